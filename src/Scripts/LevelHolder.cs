@@ -185,6 +185,6 @@ public static class SaveManager
     }
     public static void OpenLevelFolder()
     {
-        Process.Start(Application.persistentDataPath+"/levels/");
+        Process.Start(new ProcessStartInfo(Application.persistentDataPath+"/levels/") { UseShellExecute = true });
     }
 }
