@@ -69,7 +69,7 @@ public static class Host
                     return "unknown command: " + line + "\n";
             }
         }
-        catch (Exception e) when (e is ArgumentException || e is FormatException)
+        catch (Exception e)
         {
             return e.Message + "\n";
         }
