@@ -95,13 +95,12 @@ public static class Host
         bool isNumber = int.TryParse(arg, out int number);
         foreach (MonoBehaviour behaviour in target.GetComponents<MonoBehaviour>())
         {
-            foreach (MethodInfo method in behaviour.GetType().GetMethods().Where(m => m.Name == methodName))
+            // a number goes to an int overload where there is one, as SetEdit(int) beside SetEdit(string)
+            foreach (MethodInfo method in behaviour.GetType().GetMethods().Where(m => m.Name == methodName).OrderBy(m => m.GetParameters().FirstOrDefault()?.ParameterType != typeof(int)))
             {
                 Type[] parameters = method.GetParameters().Select(p => p.ParameterType).ToArray();
                 if (arg == null ? parameters.Length == 0 : parameters.Length == 1 && (parameters[0] == typeof(string) || isNumber && parameters[0] == typeof(int)))
                 {
-                    if (isNumber && parameters[0] == typeof(string) && behaviour.GetType().GetMethod(methodName, new[] { typeof(int) }) != null)
-                        continue;
                     try
                     {
                         method.Invoke(behaviour, arg == null ? null : new object[] { parameters[0] == typeof(int) ? number : arg });

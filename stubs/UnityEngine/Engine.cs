@@ -29,10 +29,10 @@ namespace UnityEngine
         /// <summary>Runs one frame: pending Starts, FixedUpdate, Update, coroutines, end-of-frame coroutines, Destroys and a scene load.</summary>
         public static void RunFrame()
         {
-            EndFrame();
+            EndFrame(); // what a host command asked for between frames (a Destroy, a scene load) happens first
             frameCount++;
             List<MonoBehaviour> toStart;
-            while ((toStart = Live().Where(b => !b.started).ToList()).Count > 0)
+            while ((toStart = Behaviours.Where(b => IsLive(b) && !b.started).ToList()).Count > 0)
             {
                 foreach (MonoBehaviour behaviour in toStart)
                 {
@@ -41,10 +41,10 @@ namespace UnityEngine
                         StartCoroutine(behaviour, routine);
                 }
             }
-            List<MonoBehaviour> live = Live().ToList();
+            List<MonoBehaviour> live = Behaviours.Where(IsLive).ToList();
             foreach (MonoBehaviour behaviour in live)
                 Call(behaviour, "FixedUpdate");
-            foreach (MonoBehaviour behaviour in live.Where(b => b.started && b.enabled && !b.Destroyed && b.gameObject.activeInHierarchy))
+            foreach (MonoBehaviour behaviour in live.Where(IsLive))
                 Call(behaviour, "Update");
             List<Routine> due = routines.Where(r => r.Frame < frameCount && Time.clock >= r.ResumeAt - 1e-6).ToList();
             routines = routines.Except(due).ToList();
@@ -55,9 +55,9 @@ namespace UnityEngine
             EndFrame();
         }
 
-        static IEnumerable<MonoBehaviour> Live()
+        static bool IsLive(MonoBehaviour b)
         {
-            return Behaviours.Where(b => !b.Destroyed && b.enabled && !b.gameObject.IsPrefab && b.gameObject.activeInHierarchy);
+            return !b.Destroyed && b.enabled && !b.gameObject.IsPrefab && b.gameObject.activeInHierarchy;
         }
 
         internal static void Awake(MonoBehaviour behaviour)
