@@ -245,6 +245,9 @@ public class GameTests : IDisposable
         Play("click MenuMaster Menu Campaign");
         Assert.Equal(340, menu.CampaignLister.ListingParent.sizeDelta.y);
         Assert.Equal(new[] { "(-225, -170)", "(-225, -65)", "(225, -170)", "(225, -275)", "(225, -65)" }, Positions(menu.CampaignLister));
+        menu.CampaignLister.Columns = 4;
+        menu.CampaignLister.list();
+        Assert.Equal(235, menu.CampaignLister.ListingParent.sizeDelta.y);
     }
 
     static string[] Positions(Lister lister)

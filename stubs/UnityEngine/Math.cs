@@ -81,6 +81,7 @@ namespace UnityEngine
     {
         public static int Abs(int value) => Math.Abs(value);
         public static int RoundToInt(float f) => (int)Math.Round(f);
+        public static int CeilToInt(float f) => (int)Math.Ceiling(f);
     }
 
     public static class Random

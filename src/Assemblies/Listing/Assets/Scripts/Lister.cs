@@ -20,7 +20,7 @@ public class Lister : MonoBehaviour
         float width = ListingPrefab.GetComponent<RectTransform>().sizeDelta.x;
         string[] Names = SaveManager.LocalLevelNames(Folder);
         int length = Names.Length;
-        ListingParent.sizeDelta = new Vector2(ListingParent.sizeDelta.x, Spacer + (Spacer + height) * Mathf.RoundToInt(length / (float)Columns + .1f));
+        ListingParent.sizeDelta = new Vector2(ListingParent.sizeDelta.x, Spacer + (Spacer + height) * Mathf.CeilToInt(length / (float)Columns));
         int nameindex = 0;
         int column = 1;
         foreach (string str in Names)
