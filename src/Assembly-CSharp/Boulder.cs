@@ -36,9 +36,9 @@ public class Boulder : TileEntity
                             // check right
                             if (GameMaster.master.GetTile(tile.Coords + new Vector2Int(1, 0)) != null && GameMaster.master.GetTile(tile.Coords + new Vector2Int(1, -1)) != null && !GameMaster.master.GetTile(tile.Coords + new Vector2Int(1, 0)).DenyEntryFor(this) && !GameMaster.master.GetTile(tile.Coords + new Vector2Int(1, -1)).DenyEntryFor(this))
                             {
-                                TileEntity left = GameMaster.master.GetTile(tile.Coords + new Vector2Int(1, 0)).entity;
-                                TileEntity leftdown = GameMaster.master.GetTile(tile.Coords + new Vector2Int(1, -1)).entity;
-                                if (left == null && leftdown == null)
+                                TileEntity right = GameMaster.master.GetTile(tile.Coords + new Vector2Int(1, 0)).entity;
+                                TileEntity rightdown = GameMaster.master.GetTile(tile.Coords + new Vector2Int(1, -1)).entity;
+                                if (right == null && rightdown == null)
                                 {
                                     if (Trembling && timer > TremblingTime) AttemptMove(new Vector2Int(1, 0));
                                     RightTrem = true;
@@ -47,9 +47,9 @@ public class Boulder : TileEntity
                             // check left
                             if (GameMaster.master.GetTile(tile.Coords + new Vector2Int(-1, 0)) != null && GameMaster.master.GetTile(tile.Coords + new Vector2Int(-1, -1)) != null && !GameMaster.master.GetTile(tile.Coords + new Vector2Int(-1, 0)).DenyEntryFor(this) && !GameMaster.master.GetTile(tile.Coords + new Vector2Int(-1, -1)).DenyEntryFor(this))
                             {
-                                TileEntity right = GameMaster.master.GetTile(tile.Coords + new Vector2Int(-1, 0)).entity;
-                                TileEntity rightdown = GameMaster.master.GetTile(tile.Coords + new Vector2Int(-1, -1)).entity;
-                                if (right == null && rightdown == null)
+                                TileEntity left = GameMaster.master.GetTile(tile.Coords + new Vector2Int(-1, 0)).entity;
+                                TileEntity leftdown = GameMaster.master.GetTile(tile.Coords + new Vector2Int(-1, -1)).entity;
+                                if (left == null && leftdown == null)
                                 {
                                     if (Trembling && timer > TremblingTime) AttemptMove(new Vector2Int(-1, 0));
                                     else LeftTrem = true;
