@@ -21,7 +21,7 @@ public class LevelNameValidator : MonoBehaviour
     public static char NameValidateChar(char addedChar)
     {
 		char[] allowed = "!.,-_ \'".ToCharArray();
-		if (!char.IsLetter(addedChar) && !char.IsNumber(addedChar) && (int)System.Array.IndexOf(allowed, addedChar) == -1)
+		if (!char.IsLetter(addedChar) && !char.IsNumber(addedChar) && System.Array.IndexOf(allowed, addedChar) == -1)
 			return '\0';
 		return addedChar;
 	}
