@@ -102,8 +102,7 @@ public static class SaveManager
     {
         if(Application.platform == RuntimePlatform.WebGLPlayer)
         {
-            Level level = Level.FromString(PlayerPrefs.GetString(Name, ""));
-            return level;
+            return Level.FromString(PlayerPrefs.GetString(Name, ""));
         }
         else
         {
